@@ -1069,7 +1069,7 @@ public class IndexScene : MonoBehaviour {
 		btnTwetterObject.GetComponent<Button>().enabled=false;
 		Application.CaptureScreenshot("image.png");
 		yield return new WaitForSeconds (1.2f);
-		SocialConnector.Share(LanguageManager.Instance.GetTextValue("tweet_index"),string.Empty,Application.persistentDataPath+"/image.png");
+		SocialConnector.SocialConnector.Share(LanguageManager.Instance.GetTextValue("tweet_index"),string.Empty,Application.persistentDataPath+"/image.png");
 		btnTwetterObject.GetComponent<Button>().enabled=true;
 		if(btnMoreBool){
 			btnMore.GetComponent<Image>().enabled=true;
