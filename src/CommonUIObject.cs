@@ -258,10 +258,10 @@ public class CommonUIObject : MonoBehaviour {
 		PlayerPrefs.SetString(Singleton.cId + "_allScoreFloat" , Singleton.allScoreFloat.ToString());
 		//最高経験値
 		if( Singleton.totalScoreFloat >= Singleton.maxScoreFloat ){
-			// Update keeps the in-memory maximum current, so the stored maximum is rewritten only
-			// while the current total is that maximum.
-			PlayerPrefs.SetString(Singleton.cId + "_maxScoreFloat" , Singleton.totalScoreFloat.ToString());
+			// A total raised outside Update (offline earnings) becomes the maximum here.
+			Singleton.maxScoreFloat = Singleton.totalScoreFloat;
 		}
+		PlayerPrefs.SetString(Singleton.cId + "_maxScoreFloat" , Singleton.maxScoreFloat.ToString());
 		//累積タップ経験値
 		PlayerPrefs.SetFloat(Singleton.cId + "_totalTapScoreFloat" , Singleton.totalTapScoreFloat);
 		//累積タップ回数(float採用)

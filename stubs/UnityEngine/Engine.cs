@@ -24,6 +24,7 @@ namespace UnityEngine
 		internal static readonly List<Coroutine> routines = new List<Coroutine>();
 		static readonly List<KeyValuePair<Object, float>> doomed = new List<KeyValuePair<Object, float>>();
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		static readonly List<Action> answers = new List<Action>();
 		internal static bool building, makingAsset;
 		static string nextScene;
 
@@ -40,10 +41,15 @@ namespace UnityEngine
 
 		public static void Record(string line) { Records.Add(line); }
 
+		/// <summary>A plug-in's answer from native code: it reaches the scripts at the start of the next frame.</summary>
+		public static void Later(Action answer) { answers.Add(answer); }
+
 		/// <summary>Empties the scene and the engine's state, as a fresh start of the player.</summary>
 		public static void Reset()
 		{
-			objects.Clear(); behaviours.Clear(); routines.Clear(); doomed.Clear(); Records.Clear(); Errors.Clear();
+			// The last run's objects are gone, so what the scripts cached of them reads as null.
+			foreach (GameObject go in objects) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
+			objects.Clear(); behaviours.Clear(); routines.Clear(); doomed.Clear(); answers.Clear(); Records.Clear(); Errors.Clear();
 			nextScene = null; SceneName = null; QuitRequested = false; Time.time = 0f;
 			DataPath = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
 			if (string.IsNullOrEmpty(DataPath))
@@ -67,6 +73,7 @@ namespace UnityEngine
 		{
 			Time.deltaTime = deltaTime;
 			Time.time += deltaTime;
+			foreach (Action answer in answers.ToArray()) { answers.Remove(answer); try { answer(); } catch (Exception e) { Fail(e); } }
 			List<MonoBehaviour> now = behaviours.FindAll(Live);
 			foreach (MonoBehaviour mb in now)
 				if (!mb.started && Live(mb)) { mb.started = true; Call(mb, "Start"); }

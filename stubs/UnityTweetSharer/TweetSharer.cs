@@ -1,5 +1,5 @@
 // Stand-in for the UnityTweetSharer plug-in (posting to Twitter): the tweet is recorded and
-// answers Done, as if the user sent it.
+// answers Done on the next frame, as if the user sent it.
 using System;
 using UnityEngine;
 
@@ -15,7 +15,7 @@ namespace UnityTweetSharer
 		public void Tweet(string text, Action<TweetResult> callback, string url, string imagePath)
 		{
 			Engine.Record("tweet: " + text + (imagePath == string.Empty ? "" : " [image " + imagePath + "]"));
-			callback(TweetResult.Done);
+			Engine.Later(() => callback(TweetResult.Done));
 		}
 	}
 }
