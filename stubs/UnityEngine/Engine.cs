@@ -43,6 +43,8 @@ namespace UnityEngine
 		/// <summary>Empties the scene and the engine's state, as a fresh start of the player.</summary>
 		public static void Reset()
 		{
+			// The last run's objects are gone: a script static still holding one sees it as null.
+			foreach (GameObject go in objects) { go.destroyed = true; go.components.ForEach(c => c.destroyed = true); }
 			objects.Clear(); behaviours.Clear(); routines.Clear(); doomed.Clear(); Records.Clear(); Errors.Clear();
 			nextScene = null; SceneName = null; QuitRequested = false; Time.time = 0f;
 			DataPath = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
