@@ -67,7 +67,6 @@ public class Option2Scene : MonoBehaviour
 
 			Button selectButton = tmpButtonObj.transform.FindChild("selectButton").gameObject.GetComponent<Button>();
 			selectButton.onClick.AddListener(delegate { btnSelectCallback(selectButton.transform.gameObject); });
-			selectButton.interactable = false;
 
 			GameObject kenImageObj = tmpButtonObj.transform.FindChild("photoBgImage").FindChild ("ken").gameObject;
 			// kenTexture must hold at least costumeList.Count entries, or this indexing throws.
