@@ -252,6 +252,7 @@ public static class Scenes
 		s.buttonPanel = Make("choices", contents);
 		s.buttonLabel = new[] { "0", "1", "2" }.Select(n => Button(n, s.buttonPanel, s.btnSelectCallback, "").transform.Find("Text").GetComponent<Text>()).ToArray();
 		s.nextScriptButton = Button("btnNext", root, go => s.btnNextScriptCallback());
+		s.nextScriptButton.SetActive(false);
 		s.btnSkipObject = Button("btnSkip", root, go => s.btnSkipCallback());
 		s.btnExitObject = Button("btnExit", root, go => s.btnExitCallback());
 		s.heartParticle = Add<ParticleSystem>("hearts", root);

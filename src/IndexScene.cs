@@ -1092,15 +1092,19 @@ public class IndexScene : MonoBehaviour {
 	IEnumerator btnYesTweetFunction(){
 		commonWindow.btnYes.GetComponent<Button>().interactable=false;
 		string path = Application.persistentDataPath + "/sucess.png";
+		int tempInt=nowStoryInt;
+		if(clearInt > 0){
+			tempInt=19;
+		}
 		// Shares the cleared story's thumbnail; the texture must be readable for EncodeToPNG.
-		Sprite sp = Singleton.ReadSprite("Textures/storylist/"+(nowStoryInt-1)+".png", 320, 240);
+		Sprite sp = Singleton.ReadSprite("Textures/storylist/"+(tempInt-1)+".png", 320, 240);
 		Texture2D tex = sp.texture;
 		
 		// ピクセル列を取り出しArrayに格納
 		byte[] bytes = tex.EncodeToPNG();
 		File.WriteAllBytes(path, bytes);
 		yield return new WaitForSeconds (0.6f);
-		UnityTweetSharer.TweetSharer.Instance.Tweet(LanguageManager.Instance.GetTextValue("sucess_info_"+(nowStoryInt-1))+LanguageManager.Instance.GetTextValue("tweet_sucess"), tweetCallback2, string.Empty,path);
+		UnityTweetSharer.TweetSharer.Instance.Tweet(LanguageManager.Instance.GetTextValue("sucess_info_"+(tempInt-1))+LanguageManager.Instance.GetTextValue("tweet_sucess"), tweetCallback2, string.Empty,path);
 		commonWindow.btnYes.GetComponent<Button>().interactable=true;
 	}
 

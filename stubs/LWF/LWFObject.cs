@@ -12,4 +12,5 @@ public class LWFObject : MonoBehaviour
 
 	public void GotoAndStopMovie(string instanceName, string label, bool execute) { movieFrames[instanceName] = label; }
 	public void GotoAndStopMovie(string instanceName, int frame, bool execute) { movieFrames[instanceName] = frame.ToString(); }
+	internal override void OnCloned() { base.OnCloned(); movieFrames = new Dictionary<string, string>(movieFrames); }
 }

@@ -43,6 +43,7 @@ namespace UnityEngine
 		/// <summary>Empties the scene and the engine's state, as a fresh start of the player.</summary>
 		public static void Reset()
 		{
+			foreach (MonoBehaviour mb in behaviours) mb.destroyed = true;
 			objects.Clear(); behaviours.Clear(); routines.Clear(); doomed.Clear(); Records.Clear(); Errors.Clear();
 			nextScene = null; SceneName = null; QuitRequested = false; Time.time = 0f;
 			DataPath = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
@@ -102,9 +103,11 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in behaviours.FindAll(Live)) Call(mb, "OnApplicationPause", paused);
 		}
 
-		/// <summary>The player quits: every object is destroyed (OnDestroy runs) and the prefs are written.</summary>
+		/// <summary>The player quits: every object is destroyed (OnDestroy runs), the scene's before the kept ones, and the prefs are written.</summary>
 		public static void Quit()
 		{
+			foreach (GameObject go in objects.ToArray())
+				if (go.transform.parent == null && !go.keep) DestroyNow(go);
 			foreach (GameObject go in objects.ToArray())
 				if (go.transform.parent == null) DestroyNow(go);
 			PlayerPrefs.Save();
