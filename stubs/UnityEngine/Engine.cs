@@ -109,9 +109,11 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in behaviours.FindAll(Live)) Call(mb, "OnApplicationPause", paused);
 		}
 
-		/// <summary>The player quits: every object is destroyed (OnDestroy runs) and the prefs are written.</summary>
+		/// <summary>The player quits: every object is destroyed (OnDestroy runs), the scene's before the kept ones, and the prefs are written.</summary>
 		public static void Quit()
 		{
+			foreach (GameObject go in objects.ToArray())
+				if (go.transform.parent == null && !go.keep) DestroyNow(go);
 			foreach (GameObject go in objects.ToArray())
 				if (go.transform.parent == null) DestroyNow(go);
 			PlayerPrefs.Save();
