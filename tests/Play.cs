@@ -12,9 +12,6 @@ public static class Play
 {
 	static readonly FieldInfo[] statics = typeof(Singleton).GetFields(BindingFlags.Static | BindingFlags.Public);
 	static readonly object[] initial = Array.ConvertAll(statics, f => f.GetValue(null));
-	static readonly FieldInfo[] instances = Array.ConvertAll(Array.FindAll(typeof(Singleton).Assembly.GetTypes(),
-		t => t.BaseType != null && t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(SingletonMonoBehaviour<>)),
-		t => t.BaseType.GetField("instance", BindingFlags.Static | BindingFlags.NonPublic));
 
 	public static string NewSave()
 	{
@@ -28,7 +25,6 @@ public static class Play
 	{
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", save ?? NewSave());
 		for (int i = 0; i < statics.Length; i++) statics[i].SetValue(null, initial[i]);
-		foreach (FieldInfo instance in instances) instance.SetValue(null, null);
 		return new Host();
 	}
 }
