@@ -4,6 +4,7 @@ using SmartLocalization;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 public class HomeButtonsTests
 {
@@ -11,9 +12,7 @@ public class HomeButtonsTests
 	static Host Home(string save, Action prefs)
 	{
 		Host host = Play.Start(save);
-		PlayerPrefs.SetInt("1_opFlg", 1);
-		PlayerPrefs.SetInt("1_howto_int", 3);
-		PlayerPrefs.SetInt("1_story_id", 5);
+		PastTutorial(5);
 		prefs();
 		host.Wait(1);
 		Assert.Equal("IndexScene", Engine.SceneName);
@@ -23,8 +22,6 @@ public class HomeButtonsTests
 	static string Ago(int seconds) { return DateTime.Now.AddSeconds(-seconds).ToString(); }
 
 	static string Text(string key) { return LanguageManager.Instance.GetTextValue(key); }
-
-	static bool Shown(string path) { return Host.Find(path).activeInHierarchy; }
 
 	[Fact]
 	public void MoreTweetShareCallAndReviewButtonsDoWhatTheyOffer()

@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 public class HomeTests
 {
@@ -11,10 +12,8 @@ public class HomeTests
 	static Host Home(int howto = 3)
 	{
 		Host host = Play.Start();
-		PlayerPrefs.SetInt("1_opFlg", 1);
+		PastTutorial(3, "Sora");
 		PlayerPrefs.SetInt("1_howto_int", howto);
-		PlayerPrefs.SetInt("1_story_id", 3);
-		PlayerPrefs.SetString("1_playerName", "Sora");
 		return host;
 	}
 
@@ -23,8 +22,6 @@ public class HomeTests
 		AudioSource bgm = AudioManager.Instance.GetComponent<AudioSource>();
 		return bgm.isPlaying ? bgm.clip.name : "none";
 	}
-
-	static string TextAt(string path) { return Host.Find(path).GetComponent<Text>().text; }
 
 	static int Enemies() { return Host.Find("IndexScene/characters").transform.Cast<Transform>().Count(t => t.name == "enemy(Clone)"); }
 
@@ -47,15 +44,15 @@ public class HomeTests
 		// The bubble line is drawn at random from fukidashi_1: tap again as each bubble closes
 		// until one that names the player comes (the tiredness clock held still meanwhile).
 		Singleton.tiredStopBool = true;
-		for (int i = 0; i < 40 && !TextAt("IndexScene/fukidashi/Text").Contains("Sora"); i++)
+		for (int i = 0; i < 40 && !Text("IndexScene/fukidashi/Text").Contains("Sora"); i++)
 		{
 			host.Wait(4.7f);
 			host.Run("click IndexScene/btnAttack");
 		}
 		string[] lines = Resources.Load<index_fukidashi_class>("ExcelData/index_fukidashi").sheets.Find(s => s.name == "fukidashi_1")
 			.list.Select(p => p.script_ja.Replace("@name1", "Sora").Replace("¥n", "\n")).ToArray();
-		Assert.Contains(TextAt("IndexScene/fukidashi/Text"), lines);
-		Assert.Contains("Sora", TextAt("IndexScene/fukidashi/Text"));
+		Assert.Contains(Text("IndexScene/fukidashi/Text"), lines);
+		Assert.Contains("Sora", Text("IndexScene/fukidashi/Text"));
 
 		Singleton.tiredStopBool = false;
 		host.Wait(61);
@@ -81,8 +78,8 @@ public class HomeTests
 		host.Wait(4);
 		Assert.Equal(before + 6, Singleton.totalScoreFloat);
 		Assert.Equal(Singleton.totalScoreFloat, Singleton.totalDistanceFloat);
-		Assert.Equal("1.5/SEC", TextAt("header/perSecond"));
-		ulong shown = ulong.Parse(TextAt("header/hearts"), NumberStyles.AllowThousands, CultureInfo.InvariantCulture);
+		Assert.Equal("1.5/SEC", Text("header/perSecond"));
+		ulong shown = ulong.Parse(Text("header/hearts"), NumberStyles.AllowThousands, CultureInfo.InvariantCulture);
 		Assert.InRange(shown, Singleton.totalScoreFloat, Singleton.totalScoreFloat + 1);
 		Assert.Empty(Engine.Errors);
 	}
@@ -136,23 +133,23 @@ public class HomeTests
 		PlayerPrefs.SetInt("1_option1_0_level_int", 10);
 		PlayerPrefs.SetInt("1_option1_1_level_int", 1);
 		host.Wait(1);
-		Assert.Equal("FULL", TextAt("IndexScene/btnFever/time"));
+		Assert.Equal("FULL", Text("IndexScene/btnFever/time"));
 		host.Run("click IndexScene/btnFever");
 		host.Wait(1);
-		Assert.Equal("59 SEC", TextAt("IndexScene/btnFever/time"));
+		Assert.Equal("59 SEC", Text("IndexScene/btnFever/time"));
 		Assert.Equal("bgm_live_1", Music());
-		Assert.Equal("2.3/SEC", TextAt("header/perSecond"));
+		Assert.Equal("2.3/SEC", Text("header/perSecond"));
 		ulong before = Singleton.totalScoreFloat;
 		host.Wait(4);
 		Assert.True(Singleton.totalScoreFloat - before > 6);
 
 		host.Wait(57);
 		Assert.Equal("bgm_live_2", Music());
-		Assert.Equal("1.5/SEC", TextAt("header/perSecond"));
+		Assert.Equal("1.5/SEC", Text("header/perSecond"));
 		DateTime stamp = DateTime.Parse(PlayerPrefs.GetString("1_FeverTimeString"));
 		Assert.InRange((DateTime.Now - stamp).TotalSeconds, 0, 60);
 		Assert.Contains(Engine.Records, r => r.StartsWith("device call: ") && r.Contains("sendNotification(The fever is ready!") && r.EndsWith(", 5400)"));
-		Assert.StartsWith("01:29:", TextAt("IndexScene/btnFever/time"));
+		Assert.StartsWith("01:29:", Text("IndexScene/btnFever/time"));
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -163,7 +160,7 @@ public class HomeTests
 		PlayerPrefs.SetInt("1_story_id", 1);
 		PlayerPrefs.SetString("1_totalDistanceFloat", "90");
 		host.Wait(1);
-		Assert.Equal("10", TextAt("IndexScene/distance/left"));
+		Assert.Equal("10", Text("IndexScene/distance/left"));
 		IndexScene index = Host.Find("IndexScene").GetComponent<IndexScene>();
 		Assert.Equal(16f, index.leftTransform.localPosition.x, 3);
 		Assert.Equal(-16f, index.rightTransform.localPosition.x, 3);

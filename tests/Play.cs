@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The scripts keep their state in Singleton's statics: one test at a time.
@@ -27,4 +28,17 @@ public static class Play
 		for (int i = 0; i < statics.Length; i++) statics[i].SetValue(null, initial[i]);
 		return new Host();
 	}
+
+	/// <summary>Prefs of a named player past the opening and the tutorial, on that story: set them before the first frame.</summary>
+	public static void PastTutorial(int storyId, string name = "Taro")
+	{
+		PlayerPrefs.SetInt("1_opFlg", 1);
+		PlayerPrefs.SetInt("1_howto_int", 3);
+		PlayerPrefs.SetInt("1_story_id", storyId);
+		PlayerPrefs.SetString("1_playerName", name);
+	}
+
+	public static string Text(string path) { return Host.Find(path).GetComponent<Text>().text; }
+
+	public static bool Shown(string path) { return Host.Find(path).activeInHierarchy; }
 }

@@ -10,10 +10,7 @@ public class SettingsTests
 	static Host OpenSettings(string save, int feverSeconds = 0)
 	{
 		Host host = Play.Start(save);
-		PlayerPrefs.SetInt("1_opFlg", 1);
-		PlayerPrefs.SetInt("1_story_id", 1);
-		PlayerPrefs.SetInt("1_howto_int", 3);
-		PlayerPrefs.SetString("1_playerName", "Taro");
+		Play.PastTutorial(1);
 		PlayerPrefs.SetInt("1_feverCountInt", feverSeconds);
 		host.Wait(1);
 		host.Run("click footer/5");

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 public class ShopTests
 {
@@ -8,20 +9,13 @@ public class ShopTests
 	static Host Start(ulong hearts, float taps = 0)
 	{
 		Host host = Play.Start();
-		PlayerPrefs.SetInt("1_opFlg", 1);
-		PlayerPrefs.SetInt("1_howto_int", 3);
-		PlayerPrefs.SetInt("1_story_id", 1);
+		PastTutorial(1);
 		PlayerPrefs.SetInt("1_cure_limit_int", 1);
 		PlayerPrefs.SetString("1_start_date", "2026/01/02 03:04:05");
 		PlayerPrefs.SetString("1_totalScoreFloat", hearts.ToString());
 		PlayerPrefs.SetString("1_allScoreFloat", "12345");
 		PlayerPrefs.SetFloat("1_totalTapFloat", taps);
 		return host;
-	}
-
-	static string Text(string path)
-	{
-		return Host.Find(path).GetComponent<Text>().text;
 	}
 
 	static void Click(Host host, string path)

@@ -2,6 +2,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 public class StoryTests
 {
@@ -13,11 +14,8 @@ public class StoryTests
 	static Host Home(string save, int storyId, ulong distance, int clears = 0)
 	{
 		Host host = Play.Start(save);
-		PlayerPrefs.SetInt("1_opFlg", 1);
-		PlayerPrefs.SetInt("1_howto_int", 3);
-		PlayerPrefs.SetInt("1_story_id", storyId);
+		PastTutorial(storyId);
 		PlayerPrefs.SetInt("1_story_clear", clears);
-		PlayerPrefs.SetString("1_playerName", "Taro");
 		PlayerPrefs.SetString("1_totalDistanceFloat", distance.ToString());
 		host.Wait(1);
 		return host;
@@ -41,10 +39,6 @@ public class StoryTests
 		host.Run("click StoryScene/contents/choices/" + choice);
 		host.Wait(0.5f);
 	}
-
-	static string Text(string path) { return Host.Find(path).GetComponent<Text>().text; }
-
-	static bool Shown(string path) { return Host.Find(path).activeInHierarchy; }
 
 	static AudioSource[] Audio() { return Host.Find("AudioManager").GetComponents<AudioSource>(); }
 
