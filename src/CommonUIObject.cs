@@ -258,7 +258,7 @@ public class CommonUIObject : MonoBehaviour {
 		PlayerPrefs.SetString(Singleton.cId + "_allScoreFloat" , Singleton.allScoreFloat.ToString());
 		//最高経験値
 		if( Singleton.totalScoreFloat >= Singleton.maxScoreFloat ){
-			// A total raised outside Update (offline earnings) becomes the maximum here.
+			// A total raised between Update's checks (taps, offline earnings) becomes the maximum here.
 			Singleton.maxScoreFloat = Singleton.totalScoreFloat;
 		}
 		PlayerPrefs.SetString(Singleton.cId + "_maxScoreFloat" , Singleton.maxScoreFloat.ToString());
