@@ -21,17 +21,16 @@ namespace UnityEngine
 		public static Object Instantiate(Object original)
 		{
 			if (Dead(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-			GameObject go = original as GameObject ?? ((Component)original).gameObject;
-			GameObject copy = go.CloneTree(null);
-			copy.name = go.name + "(Clone)";
+			GameObject copy = ((GameObject)original).CloneTree(null);
+			copy.name = original.name + "(Clone)";
 			Engine.AwakeTree(copy);
-			return original is GameObject ? copy : copy.GetComponent(original.GetType());
+			return copy;
 		}
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			Object copy = Instantiate(original);
-			((copy as GameObject) ?? ((Component)copy).gameObject).transform.localPosition = position;
+			GameObject copy = (GameObject)Instantiate(original);
+			copy.transform.localPosition = position;
 			return copy;
 		}
 
@@ -40,8 +39,7 @@ namespace UnityEngine
 
 		public static void DontDestroyOnLoad(Object target)
 		{
-			GameObject go = target as GameObject ?? ((Component)target).gameObject;
-			go.transform.root.gameObject.keep = true;
+			((GameObject)target).transform.root.gameObject.keep = true;
 		}
 
 		public static Object FindObjectOfType(Type type)
