@@ -3,14 +3,11 @@ using UnityEngine.SceneManagement;
 using System.Collections;
 
 /// <summary>
-/// Scene changes with a fade: out over the interval, load, then in over the same interval. One
-/// instance lives across scene loads.
+/// Scene changes after a wait: the interval passes, then the scene loads. One instance lives
+/// across scene loads.
 /// </summary>
 public class FadeManager : SingletonMonoBehaviour<FadeManager>
 {
-	// Darkness of the fade: 0 clear, 1 black.
-	public float fadeAlpha = 0;
-
 	private string nextSceneString;
 	private float intervalFloat;
 
@@ -40,20 +37,10 @@ public class FadeManager : SingletonMonoBehaviour<FadeManager>
 		float time = 0;
 		while(time <= interval)
 		{
-			fadeAlpha = time / interval;
 			time += Time.deltaTime;
 			yield return null;
 		}
 
 		SceneManager.LoadScene(scene);
-
-		time = 0;
-		while(time <= interval)
-		{
-			fadeAlpha = 1 - time / interval;
-			time += Time.deltaTime;
-			yield return null;
-		}
-		fadeAlpha = 0;
 	}
 }

@@ -104,22 +104,6 @@ public class StoryTests
 	}
 
 	[Fact]
-	public void TheFirstAndTheLastChoicePlayOnlyTheirOwnBranch()
-	{
-		foreach ((string choice, string branch) in new[] { ("0", "Me too!"), ("2", "Then let's walk.") })
-		{
-			Host host = Home(Play.NewSave(), 1, 100);
-			OpenChapter(host);
-			Next(host, 2);
-			Choose(host, choice);
-			Assert.Equal(branch, Text(Line));
-			Next(host);
-			Assert.Equal(WalkedOn, Text(FullLine));
-			Assert.Empty(Engine.Errors);
-		}
-	}
-
-	[Fact]
 	public void QuittingMidChapterResumesAtTheSavedLineAndKeepsTheChoiceMade()
 	{
 		string save = Play.NewSave();

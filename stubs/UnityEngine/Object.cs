@@ -55,7 +55,6 @@ namespace UnityEngine
 		internal readonly List<Component> components = new List<Component>();
 		internal bool inScene, keep, active = true;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, !Engine.makingAsset) { }
 
 		internal GameObject(string name, bool scene)

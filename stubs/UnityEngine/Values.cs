@@ -64,8 +64,6 @@ namespace UnityEngine
 			if (min == max) return min;
 			return min < max ? random.Next(min, max) : max + 1 + random.Next(min - max);
 		}
-
-		public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
 	}
 
 	public static class Debug

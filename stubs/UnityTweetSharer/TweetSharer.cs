@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace UnityTweetSharer
 {
-	public enum TweetResult { Done, Cancelled }
+	public enum TweetResult { Done }
 
 	public class TweetSharer
 	{
