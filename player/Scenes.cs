@@ -15,11 +15,12 @@ public static class Scenes
 		Engine.Builders["LoadingScene"] = () => {
 			Add<FadeManager>("FadeManager");
 			Add<AudioManager>("AudioManager");
+			Add<GoogleAnalytics>("GoogleAnalytics");
 			Add<LoadingScene>("LoadingScene");
 		};
 		Engine.Builders["IndexLoadingScene"] = () => Add<IndexLoadingScene>("IndexLoadingScene");
 		Engine.Builders["StoryLoadingScene"] = () => Add<StoryLoadingScene>("StoryLoadingScene");
-		Engine.Builders["StorySubIndexScene"] = () => CommonUI("story", 4);
+		Engine.Builders["StorySubIndexScene"] = StorySubIndexScene;
 		Engine.Builders["IndexScene"] = IndexScene;
 		Engine.Builders["Option1Scene"] = Option1Scene;
 		Engine.Builders["Option2Scene"] = Option2Scene;
@@ -201,6 +202,14 @@ public static class Scenes
 		s.pageLabel = Label("page", root);
 		Button("btnNext", root, go => s.btnNextCallback());
 		Button("btnBack", root, go => s.btnPrevCallback());
+	}
+
+	static void StorySubIndexScene()
+	{
+		CommonUI("story", 4);
+		GameObject root = Make("StorySubIndexScene");
+		StorySubIndexScene s = root.AddComponent<StorySubIndexScene>();
+		Button("btnStoryIndex", root, go => s.btnStoryIndexCallback());
 	}
 
 	static void StoryIndexScene()

@@ -142,12 +142,14 @@ public class HomeButtonsTests
 	{
 		Host host = Home(Play.NewSave(), () => { });
 		string[] pages = { "Option1Scene", "ProfileScene", "StorySubIndexScene", "SettingScene", "IndexScene" };
+		string[] screens = { "stage", "profile", "story", "setting", "index" };
 		for (int i = 0; i < 5; i++)
 		{
 			Assert.DoesNotContain("ad shown: interstitial YOUR_INTERSTITIAL_AD_UNIT_ID", Engine.Records);
 			host.Run("click footer/" + (i == 4 ? 1 : i + 2));
 			host.Wait(1);
 			Assert.Equal(pages[i], Engine.SceneName);
+			Assert.Equal("analytics screen: " + screens[i], Engine.Records.Last(r => r.StartsWith("analytics")));
 		}
 		Assert.Single(Engine.Records, "ad shown: interstitial YOUR_INTERSTITIAL_AD_UNIT_ID");
 

@@ -93,7 +93,7 @@ public class SettingsTests
 		Assert.Equal("Thank you for playing!: Would you write a review of the game? [YES] [NO]", DialogManager.Instance.Open);
 		host.Run("answer yes");
 		host.Run("click SettingScene/menu/6");
-		string[] records = Engine.Records.Where(r => !r.StartsWith("ad ")).ToArray();
+		string[] records = Engine.Records.Where(r => !r.StartsWith("ad ") && !r.StartsWith("analytics ")).ToArray();
 		Assert.Equal(7, records.Length);
 		Assert.Equal("url opened: http://sp.bridaro.jp/idol/", records[0]);
 		Assert.Equal("share: Walk and tap with me! #tapstory", records[1]);

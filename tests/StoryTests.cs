@@ -192,6 +192,8 @@ public class StoryTests
 			Assert.Equal(success, Shown("IndexScene/success"));
 			Assert.Equal(!success, Shown("IndexScene/failure"));
 			Assert.Equal(0, PlayerPrefs.GetInt("1_story_clear"));
+			host.Wait(2);
+			if (success) Assert.Equal("Chapter 2 cleared!", Text("commonWindow/window/howtoPanel/info"));
 			Assert.Empty(Engine.Errors);
 		}
 	}
@@ -226,7 +228,10 @@ public class StoryTests
 		Host host = Home(Play.NewSave(), 5, 0);
 		PlayerPrefs.SetInt("1_story_love", 40);
 		Singleton.totalScoreFloat = 2000;
-		host.Run("load StoryIndexScene");
+		host.Run("click footer/4");
+		host.Wait(0.5f);
+		host.Run("click StorySubIndexScene/btnStoryIndex");
+		host.Wait(0.5f);
 		Assert.Equal("Chapter 5", Text("StoryIndexScene/title"));
 		Assert.Equal("3,000", Text("StoryIndexScene/price"));
 		Assert.Equal("78%", Text("StoryIndexScene/love"));

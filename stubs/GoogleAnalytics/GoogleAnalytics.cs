@@ -5,7 +5,7 @@ public class GoogleAnalytics : MonoBehaviour
 {
 	public static GoogleAnalytics instance;
 
-	void Awake() { instance = this; }
+	void Awake() { instance = this; DontDestroyOnLoad(gameObject); }
 
 	public void LogScreen(string title) { Engine.Record("analytics screen: " + title); }
 }
