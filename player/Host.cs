@@ -120,11 +120,7 @@ public class Host
 	static void Invoke(Action action)
 	{
 		try { action(); }
-		catch (Exception e)
-		{
-			Engine.Errors.Add(e.ToString());
-			Console.Error.WriteLine("error: " + e);
-		}
+		catch (Exception e) { Engine.Fail(e); }
 	}
 
 	/// <summary>The scene's name, its active texts and clickable buttons, and any open dialog.</summary>

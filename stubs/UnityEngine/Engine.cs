@@ -93,8 +93,7 @@ namespace UnityEngine
 			if (nextScene == null) return;
 			string name = nextScene;
 			nextScene = null;
-			foreach (GameObject go in objects.ToArray())
-				if (go.transform.parent == null && !go.keep) DestroyNow(go);
+			DestroyScene();
 			if (!Builders.ContainsKey(name)) { Errors.Add("no scene named " + name); return; }
 			SceneName = name;
 			int first = objects.Count;
@@ -102,6 +101,13 @@ namespace UnityEngine
 			try { Builders[name](); } finally { building = false; }
 			foreach (GameObject go in objects.GetRange(first, objects.Count - first))
 				if (go.activeInHierarchy) AwakeObject(go);
+		}
+
+		/// <summary>Destroys the scene's objects; the ones kept across scene loads stay.</summary>
+		static void DestroyScene()
+		{
+			foreach (GameObject go in objects.ToArray())
+				if (go.transform.parent == null && !go.keep) DestroyNow(go);
 		}
 
 		public static void Pause(bool paused)
@@ -112,8 +118,7 @@ namespace UnityEngine
 		/// <summary>The player quits: every object is destroyed (OnDestroy runs), the scene's before the kept ones, and the prefs are written.</summary>
 		public static void Quit()
 		{
-			foreach (GameObject go in objects.ToArray())
-				if (go.transform.parent == null && !go.keep) DestroyNow(go);
+			DestroyScene();
 			foreach (GameObject go in objects.ToArray())
 				if (go.transform.parent == null) DestroyNow(go);
 			PlayerPrefs.Save();
@@ -210,7 +215,8 @@ namespace UnityEngine
 			return methods[key] = found;
 		}
 
-		static void Fail(Exception e)
+		/// <summary>Logs an exception a script threw, as Unity does, and goes on.</summary>
+		public static void Fail(Exception e)
 		{
 			Errors.Add(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
 			Console.Error.WriteLine("error: " + e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
