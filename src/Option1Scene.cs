@@ -261,10 +261,10 @@ public class Option1Scene : MonoBehaviour {
 
 		int level = PlayerPrefs.GetInt (Singleton.cId+"_option1_"+buttonNum+"_level_int");
 		ulong price = buyPrice[buttonNum];
-		// Runs level times; level 0 pays the base price. Each step goes through float, so large
-		// prices lose low digits, and this must stay identical to the charge in
-		// commonWindowBtnYesCallback.
-		for (int i = 1; i < level+1; i++) {
+		// Runs level times, or until the cap, so the float never outgrows ulong; level 0 pays the
+		// base price. Each step goes through float, so large prices lose low digits, and this must
+		// stay identical to the charge in commonWindowBtnYesCallback.
+		for (int i = 1; i < level+1 && price < 9999999999999999999ul; i++) {
 			price = (ulong)((float)price * 1.15f);
 		}
 		// Caps the shown price at 19 nines, just under ulong's maximum.
@@ -285,7 +285,7 @@ public class Option1Scene : MonoBehaviour {
 			commonWindow.infoBuyText.text = LanguageManager.Instance.GetTextValue("popup_error_heart");
 
 			// An unaffordable locked stage keeps its name hidden.
-			if (PlayerPrefs.GetInt(Singleton.cId+"_option1_"+selectingButtonObject.name+"_level_int") == 0) {
+			if (PlayerPrefs.GetInt(Singleton.cId+"_option1_"+selectingButtonObject.name+"_level_int") == 0 && buttonNum != 0) {
 				commonWindow.nameText.text = "???";
 			}
 
@@ -408,7 +408,7 @@ public class Option1Scene : MonoBehaviour {
 			ulong price = buyPrice[buttonNum];
 			// Re-derived the same way as in refleshAddFunction, so the amount charged is the
 			// amount shown.
-			for (int i = 1; i < level+1; i++) {
+			for (int i = 1; i < level+1 && price < 9999999999999999999ul; i++) {
 				price = (ulong)((float)price * 1.15f);
 			}
 			if (price > 9999999999999999999ul) {

@@ -230,6 +230,7 @@ public class Option2Scene : MonoBehaviour
 		selectingButtonObject.transform.FindChild ("titleText").gameObject.GetComponent<Text>().text = LanguageManager.Instance.GetTextValue ("option2_title_" + nowButtonNum);
 
 		int SelectFirstFlg = 0;
+		int percentCnt = 0;
 		for (int i = 0; i < costumeList.Count; i++) {
 			GameObject tmpButtonObj = btnArray [i];
 			// Rebuilds every row from saved prefs after a purchase, with the same ownership and
@@ -251,6 +252,7 @@ public class Option2Scene : MonoBehaviour
 				tmpButtonObj.transform.FindChild ("photoImage").gameObject.SetActive (false);
 				tmpButtonObj.transform.FindChild ("addButton").gameObject.SetActive (false);
 				kenImageObj.transform.gameObject.SetActive (true);
+				percentCnt++;
 			} else {
 				kenImageObj.transform.gameObject.SetActive (false);
 				tmpButtonObj.transform.FindChild ("photoImage").gameObject.SetActive (true);
@@ -265,6 +267,7 @@ public class Option2Scene : MonoBehaviour
 				}
 			}
 		}
+		uiSet.percentLabel.text = ((int)(((float)percentCnt / (float)costumeList.Count)*100.0f)) + "%";
 	}
 
 	/// <summary>

@@ -172,6 +172,7 @@ public class StoryScene : MonoBehaviour
         int storyIdInt = Singleton.storyIdInt;
         if (storyIdInt != 0)
         {
+            deleteStillFunction();
             leftObject = Instantiate(Resources.Load("Prefabs/stillImage")) as GameObject;
             leftObject.GetComponent<Image>().sprite = Singleton.ReadSprite("Textures/story_still/" + storyIdInt + ".png", 1600, 2048);
             leftObject.GetComponent<Image>().color = new Color(1, 1, 1, 1);

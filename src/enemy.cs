@@ -41,8 +41,8 @@ public class enemy : MonoBehaviour
 
 	void attackEnemyFunction (Collision collision)
 	{
-		// Throws if the colliding object has no parent.
-		if (collision.gameObject.transform.parent.name == "yusya") {
+		// A top-level object such as the ground has no parent and is not the hero.
+		if (collision.gameObject.transform.parent != null && collision.gameObject.transform.parent.name == "yusya") {
 		}
 	}
 
