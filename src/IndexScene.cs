@@ -26,7 +26,7 @@ public class IndexScene : MonoBehaviour {
 	private float feverSpeedFloat=1;
 	public GameObject fukidashiObject;
 	public Text fukidashiText;
-	private bool fukidashiModeInt=false;
+	private bool fukidashiModeBool=false;
 	public GameObject btnCureObject;
 	public GameObject newStagePanel;
 	public GameObject newStageText;
@@ -94,11 +94,11 @@ public class IndexScene : MonoBehaviour {
 			Singleton.storyModeInt=3;
 			Application.LoadLevel("StoryLoadingScene");
 		}else{
-			// runInt is static and survives scene reloads, so score resume and ad objects are
+			// runBool is static and survives scene reloads, so score resume and ad objects are
 			// created once per app run, not on every return to this scene.
-			if(!Singleton.runInt){
+			if(!Singleton.runBool){
 				commonUI.resumeScoreFunction();
-				Singleton.runInt=true;
+				Singleton.runBool=true;
 				GameObject nendIcon1=(GameObject) Instantiate(Resources.Load("Prefabs/NendIcon"+Singleton.cId+"/NendAdIconNormal_1"));
 				GameObject nendIcon2=(GameObject) Instantiate(Resources.Load("Prefabs/NendIcon"+Singleton.cId+"/NendAdIconNormal_2"));
 				GameObject admobmanager=(GameObject) Instantiate(Resources.Load("Prefabs/AdMobManager"));
@@ -275,12 +275,11 @@ public class IndexScene : MonoBehaviour {
 
 			}else if(!Singleton.feverRunBool){
 				//fevertimer
-				double second = Math.Floor(feverTimer/60);
-				double min = Math.Floor(second/60);
-				second %= 60;
-				double centisecond = Math.Floor(feverTimer%60);
-				string strImg = string.Format("{0:00}:{1:00}:{2:00}", min, second, centisecond);
-				feverTimeText.text=strImg;
+				double minute = Math.Floor(feverTimer/60);
+				double hour = Math.Floor(minute/60);
+				minute %= 60;
+				double second = Math.Floor(feverTimer%60);
+				feverTimeText.text=string.Format("{0:00}:{1:00}:{2:00}", hour, minute, second);
 				
 			}else{
 				// During fever the label shows the remaining fever seconds kept by shared code.
@@ -335,7 +334,7 @@ public class IndexScene : MonoBehaviour {
 			// Any speech bubble is cut off at once so it doesn't cover the cure button.
 			iTween.Stop(fukidashiObject);
 			fukidashiObject.transform.localScale=new Vector3(0,0,0);
-			fukidashiModeInt=false;
+			fukidashiModeBool=false;
 			btnCureObject.transform.localScale=new Vector3(0,0,0);
 			iTween.ScaleTo(btnCureObject, iTween.Hash("x",1,"y",1,"z",1,"time",0.3,"easetype",iTween.EaseType.easeOutBack,"islocal",true));
 			yusyaObject.GetComponent<Animator>().SetBool("tired",true);
@@ -623,18 +622,18 @@ public class IndexScene : MonoBehaviour {
 		kyoriFailureImage.transform.gameObject.SetActive(false);
 		kyoriScoreText.transform.gameObject.SetActive(true);
 		kyoriTextImage.transform.gameObject.SetActive(true);
-		int tempInt;
-		// Cleared players get thumbnail index 18 for the final story, since tempInt - 1 indexes
-		// the sprite and text.
+		int clearedStoryInt;
+		// Cleared players get thumbnail index 18 for the final story, since clearedStoryInt - 1
+		// indexes the sprite and text.
 		if(clearInt > 0){
-			tempInt=19;
+			clearedStoryInt=19;
 		}else{
-			tempInt=nowStoryInt;
+			clearedStoryInt=nowStoryInt;
 		}
 
 		commonWindow.initWindowFunction(4);
-		commonWindow.howtoInfoText.text=LanguageManager.Instance.GetTextValue("sucess_info_"+(tempInt-1));
-		commonWindow.howtoPhotoImage.sprite=thumbnailStorySprite[tempInt-1];
+		commonWindow.howtoInfoText.text=LanguageManager.Instance.GetTextValue("sucess_info_"+(clearedStoryInt-1));
+		commonWindow.howtoPhotoImage.sprite=thumbnailStorySprite[clearedStoryInt-1];
 		commonWindow.btnYes.transform.FindChild("Text").GetComponent<Text>().text=LanguageManager.Instance.GetTextValue("sucess_btn_yes");
 		commonWindow.btnNo.transform.FindChild("Text").GetComponent<Text>().text=LanguageManager.Instance.GetTextValue("sucess_btn_no");
 	}
@@ -929,18 +928,18 @@ public class IndexScene : MonoBehaviour {
 			scoretextobj.GetComponent<Text>().text="+"+String.Format("{0:#,0}", (int)Singleton.tapScoreFloat);
 			iTween.MoveTo(scoretextobj, iTween.Hash("y", scoretextobj.transform.localPosition.y+8, "time", 0.3, "easetype", iTween.EaseType.easeOutExpo, "islocal", true, "oncomplete", "destroyObjectFunction", "oncompleteparams", scoretextobj, "onCompleteTarget", gameObject));
 
-			if(!fukidashiModeInt && !feverEffectPanel.activeSelf){
+			if(!fukidashiModeBool && !feverEffectPanel.activeSelf){
 				startFukidashiFunction();
 			}
 			
 			//howto
-			int nowHoutoInt=PlayerPrefs.GetInt(Singleton.cId+"_howto_int");
-			if(nowHoutoInt == 0){
+			int nowHowtoInt=PlayerPrefs.GetInt(Singleton.cId+"_howto_int");
+			if(nowHowtoInt == 0){
 				howtoTapInt++;
 			}
 			// Step 0 ends at exactly 10 taps in this scene visit; the counter resets when the
 			// scene reloads.
-			if(nowHoutoInt == 0 && howtoTapInt== 10){
+			if(nowHowtoInt == 0 && howtoTapInt== 10){
 				PlayerPrefs.SetInt(Singleton.cId+"_howto_int",1);
 				PlayerPrefs.Save();
 				howtoFunction(1);
@@ -957,7 +956,7 @@ public class IndexScene : MonoBehaviour {
 	private void addEnemyLoopFunction(){
 		// Loop time is 0.25 × (13 − stageInt) / feverSpeed; stage 3 at fever speed 2 gives 1.25 s.
 		// A stage of 13 or more makes it zero or negative.
-		iTween.MoveTo(characterSetObject,iTween.Hash("x",0,"time",0.25f*(13-stageInt)/(float)feverSpeedFloat,"easetype",iTween.EaseType.easeOutExpo,"islocal",true,"looptype",iTween.LoopType.loop,"oncomplete", "addEnemyLoopFunction", "oncompleteparams", characterSetObject, "onCompleteTarget", gameObject));
+		iTween.MoveTo(characterSetObject,iTween.Hash("x",0,"time",0.25f*(13-stageInt)/feverSpeedFloat,"easetype",iTween.EaseType.easeOutExpo,"islocal",true,"looptype",iTween.LoopType.loop,"oncomplete", "addEnemyLoopFunction", "oncompleteparams", characterSetObject, "onCompleteTarget", gameObject));
 		addEnemyFunction();
 	}
 	
@@ -997,7 +996,7 @@ public class IndexScene : MonoBehaviour {
 
 		// Sheet text uses "¥n" as line break marker.
 		fukidashiText.text=outputStr.Replace("¥n","\n");
-		fukidashiModeInt=true;
+		fukidashiModeBool=true;
 		iTween.Stop(fukidashiObject);
 		fukidashiObject.transform.localScale=new Vector3(0,0,0);
 		iTween.ScaleTo(fukidashiObject, iTween.Hash("x",1,"y",1,"z",1,"time",0.3,"easetype",iTween.EaseType.easeOutBack,"islocal",true, "oncomplete", "end1FukidashiFunction", "oncompleteparams", fukidashiObject, "onCompleteTarget", gameObject));
@@ -1009,7 +1008,7 @@ public class IndexScene : MonoBehaviour {
 	}
 	
 	public void end2FukidashiFunction(){
-		fukidashiModeInt=false;
+		fukidashiModeBool=false;
 	}
 	
 	//fevercallback
@@ -1092,19 +1091,19 @@ public class IndexScene : MonoBehaviour {
 	IEnumerator btnYesTweetFunction(){
 		commonWindow.btnYes.GetComponent<Button>().interactable=false;
 		string path = Application.persistentDataPath + "/sucess.png";
-		int tempInt=nowStoryInt;
+		int clearedStoryInt=nowStoryInt;
 		if(clearInt > 0){
-			tempInt=19;
+			clearedStoryInt=19;
 		}
 		// Shares the cleared story's thumbnail; the texture must be readable for EncodeToPNG.
-		Sprite sp = Singleton.ReadSprite("Textures/storylist/"+(tempInt-1)+".png", 320, 240);
+		Sprite sp = Singleton.ReadSprite("Textures/storylist/"+(clearedStoryInt-1)+".png", 320, 240);
 		Texture2D tex = sp.texture;
 		
 		// ピクセル列を取り出しArrayに格納
 		byte[] bytes = tex.EncodeToPNG();
 		File.WriteAllBytes(path, bytes);
 		yield return new WaitForSeconds (0.6f);
-		UnityTweetSharer.TweetSharer.Instance.Tweet(LanguageManager.Instance.GetTextValue("sucess_info_"+(tempInt-1))+LanguageManager.Instance.GetTextValue("tweet_sucess"), tweetCallback2, string.Empty,path);
+		UnityTweetSharer.TweetSharer.Instance.Tweet(LanguageManager.Instance.GetTextValue("sucess_info_"+(clearedStoryInt-1))+LanguageManager.Instance.GetTextValue("tweet_sucess"), tweetCallback2, string.Empty,path);
 		commonWindow.btnYes.GetComponent<Button>().interactable=true;
 	}
 

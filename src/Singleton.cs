@@ -39,7 +39,7 @@ public class Singleton : MonoBehaviour
 	public static int tiredCounterInt = 0;
 	public static int tiredPenaltyInt = 0;
 	public static bool newStageBool = false;
-	public static bool runInt = false;
+	public static bool runBool = false;
 	public static int feverCountInt = 0;
 	public static bool feverRunBool = false;
 	public static float feverBonusFloat = 1;
@@ -89,9 +89,9 @@ public class Singleton : MonoBehaviour
 	{
 		float displayDpiFloat;
 		if (Screen.width == 320) {
-			displayDpiFloat = ((float)Screen.width / (Screen.dpi / 163f)) / 320f;
+			displayDpiFloat = (Screen.width / (Screen.dpi / 163f)) / 320f;
 		} else {
-			displayDpiFloat = ((float)Screen.width / (Screen.dpi / 163f)) / 320f;
+			displayDpiFloat = (Screen.width / (Screen.dpi / 163f)) / 320f;
 		}
 		return displayDpiFloat;
 	}
@@ -256,14 +256,12 @@ public class Singleton : MonoBehaviour
 
 	public static string getAppStoreString ()
 	{
-		string str = string.Empty;
-		str = "https://play.google.com/store/apps/details?id=jp.welverio.pq";
-		return str;
+		return "https://play.google.com/store/apps/details?id=jp.welverio.pq";
 	}
 
 	/// <summary>
 	/// Keeps only the largest 10^4 unit and truncates the rest, e.g. 123456789 gives 1億.
-	/// ulong.MaxValue needs unit index 4, well inside euList.
+	/// ulong.MaxValue needs unit index 4, well inside unitList.
 	/// </summary>
 	public static string toKansuji (ulong number)
 	{
@@ -274,19 +272,18 @@ public class Singleton : MonoBehaviour
 			return number.ToString ();
 		}
 
-		string[] euList = new string[] { "", "万", "億", "兆", "京", "垓", "秭", "穰", "溝", "澗", "正" };
-		ulong origin = number;
+		string[] unitList = new string[] { "", "万", "億", "兆", "京", "垓", "秭", "穰", "溝", "澗", "正" };
 		ulong value = number;
 		ulong digit = 1;
-		ulong unitValue = 0;
+		ulong unitIndex = 0;
 
 		while (value / 10000 >= 1) {
 			value /= 10000;
-			unitValue++;
+			unitIndex++;
 			digit *= 10000;
 		}
 
-		return (origin / digit) + euList [unitValue];
+		return (number / digit) + unitList [unitIndex];
 	}
 
 	public static void runPopupAdFunction ()
@@ -294,8 +291,7 @@ public class Singleton : MonoBehaviour
 	}
 
 	/// <summary>
-	/// One comma-separated list of file names per story; id is zero-based, so story n uses id n-1
-	/// (assumed from the names).
+	/// One comma-separated list of file names per story; id is zero-based, so story n uses id n-1.
 	/// </summary>
 	public static string getStillStringFunction (int id)
 	{
