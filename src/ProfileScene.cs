@@ -94,31 +94,31 @@ public class ProfileScene : MonoBehaviour
     {
         if (PlayerPrefs.GetString(Singleton.cId + "_delete_archive") != string.Empty)
         {
-            string[] tempData = PlayerPrefs.GetString(Singleton.cId + "_delete_archive").Split(","[0]);
+            string[] archiveArray = PlayerPrefs.GetString(Singleton.cId + "_delete_archive").Split(","[0]);
             for (int i = 0; i < 4; i++)
             {
-                if (i < tempData.Length)
+                if (i < archiveArray.Length)
                 {
                     tiredObject[i].SetActive(true);
                     // Indices 1 to 3 are read without a length check, so an entry with fewer than
                     // four dash-separated parts throws.
-                    string[] tempData2 = tempData[i].Split("-"[0]);
+                    string[] entryArray = archiveArray[i].Split("-"[0]);
                     tiredObject[i].transform.FindChild("iconImage").gameObject.SetActive(false);
-                    string tempStr = string.Empty;
-                    if (tempData2[0] == "1")
+                    string entryString = string.Empty;
+                    if (entryArray[0] == "1")
                     {
-                        tempStr = tempData2[3] + "\n" + LanguageManager.Instance.GetTextValue("profile_tired_auto");
+                        entryString = entryArray[3] + "\n" + LanguageManager.Instance.GetTextValue("profile_tired_auto");
                         tiredObject[i].transform.FindChild("iconImage").gameObject.SetActive(true);
                     }
-                    else if (tempData2[0] == "2")
+                    else if (entryArray[0] == "2")
                     {
-                        tempStr = tempData2[3] + "\n" + LanguageManager.Instance.GetTextValue("profile_tired_massage");
+                        entryString = entryArray[3] + "\n" + LanguageManager.Instance.GetTextValue("profile_tired_massage");
                     }
-                    else if (tempData2[0] == "0")
+                    else if (entryArray[0] == "0")
                     {
                         // Type 0 shows the stored score, converted by Singleton.toKansuji, under a
                         // leading dash.
-                        tempStr = tempData2[3] + "\n-" + getTiredDeleteTextFunction(ulong.Parse(tempData2[2]));
+                        entryString = entryArray[3] + "\n-" + getTiredDeleteTextFunction(ulong.Parse(entryArray[2]));
                     }
                     else
                     {
@@ -126,10 +126,10 @@ public class ProfileScene : MonoBehaviour
                         // written below, because the guard checks only for an empty type.
                         tiredObject[i].SetActive(false);
                     }
-                    if (tempData2[0] != string.Empty)
+                    if (entryArray[0] != string.Empty)
                     {
-                        tiredObject[i].transform.FindChild("Text").gameObject.GetComponent<Text>().text = tempStr;
-                        tiredObject[i].transform.FindChild("Image").gameObject.GetComponent<Image>().sprite = tiredSprite[int.Parse(tempData2[1])];
+                        tiredObject[i].transform.FindChild("Text").gameObject.GetComponent<Text>().text = entryString;
+                        tiredObject[i].transform.FindChild("Image").gameObject.GetComponent<Image>().sprite = tiredSprite[int.Parse(entryArray[1])];
                     }
 
                 }
@@ -154,8 +154,7 @@ public class ProfileScene : MonoBehaviour
     private void changeCharacterFunction(string mode = "")
     {
         characterSecText.text = string.Format("{0:#,0}/TAP", Singleton.tapScoreFloat);
-        int tempInt = PlayerPrefs.GetInt(Singleton.cId + "_character_costume_int");
-        kenObject.GetComponent<Renderer>().material.mainTexture = kenTexture[tempInt];
+        kenObject.GetComponent<Renderer>().material.mainTexture = kenTexture[PlayerPrefs.GetInt(Singleton.cId + "_character_costume_int")];
     }
     /// <summary>
     /// Picks a sprite for each of the ten care slots from the limit and the held count. The slot
@@ -195,19 +194,19 @@ public class ProfileScene : MonoBehaviour
     /// </summary>
     public void resetAddTextFunction()
     {
-        int tempInt = PlayerPrefs.GetInt(Singleton.cId + "_cure_have_int");
-        int limintInt = PlayerPrefs.GetInt(Singleton.cId + "_cure_limit_int");
-        ulong tempCoin;
+        int haveInt = PlayerPrefs.GetInt(Singleton.cId + "_cure_have_int");
+        int limitInt = PlayerPrefs.GetInt(Singleton.cId + "_cure_limit_int");
+        ulong priceUlong;
 
         // Past the end of the table the price counts as 0 and the level badge is hidden.
-        if (tempInt >= curePrice.Length)
+        if (haveInt >= curePrice.Length)
         {
-            tempCoin = 0;
+            priceUlong = 0;
             commonWindow.levelObject.SetActive(false);
         }
         else
         {
-            tempCoin = curePrice[tempInt];
+            priceUlong = curePrice[haveInt];
             commonWindow.levelObject.SetActive(true);
         }
 
@@ -216,18 +215,18 @@ public class ProfileScene : MonoBehaviour
 
         string infoBuyString = string.Empty;
 
-        if (Singleton.totalScoreFloat >= tempCoin && tempInt < limintInt)
+        if (Singleton.totalScoreFloat >= priceUlong && haveInt < limitInt)
         {
             commonWindow.btnYes.GetComponent<Button>().interactable = true;
         }
-        else if (tempInt >= limintInt)
+        else if (haveInt >= limitInt)
         {
             Debug.Log("max");
             commonWindow.btnYes.GetComponent<Button>().interactable = false;
             infoBuyString = LanguageManager.Instance.GetTextValue("popup_error_limit");
             // At the limit the price is cleared so that "-" shows instead of a price that cannot
             // be bought.
-            tempCoin = 0;
+            priceUlong = 0;
         }
         else
         {
@@ -239,12 +238,12 @@ public class ProfileScene : MonoBehaviour
         commonWindow.titleText.text = titleStr;
         commonWindow.nameText.text = nameStr;
         commonWindow.infoBuyText.text = infoBuyString;
-        commonWindow.levelText.text = tempInt.ToString();
+        commonWindow.levelText.text = haveInt.ToString();
 
-        if (tempCoin == 0)
+        if (priceUlong == 0)
             commonWindow.sub1Text.text = "-";
         else
-            commonWindow.sub1Text.text = string.Format("{0:#,0}", tempCoin);
+            commonWindow.sub1Text.text = string.Format("{0:#,0}", priceUlong);
 
         commonWindow.icon1Image.sprite = commonWindow.iconSprite[0];
 
@@ -264,17 +263,17 @@ public class ProfileScene : MonoBehaviour
     /// </summary>
     public void resetHaveTextFunction()
     {
-        int limintInt = PlayerPrefs.GetInt(Singleton.cId + "_cure_limit_int");
-        ulong tempCoin;
+        int limitInt = PlayerPrefs.GetInt(Singleton.cId + "_cure_limit_int");
+        ulong priceUlong;
 
-        if (limintInt >= cureHavePrice.Length)
+        if (limitInt >= cureHavePrice.Length)
             {
-            tempCoin = 0;
+            priceUlong = 0;
             commonWindow.levelObject.SetActive(false);
         }
         else
         {
-            tempCoin = cureHavePrice[limintInt];
+            priceUlong = cureHavePrice[limitInt];
             commonWindow.levelObject.SetActive(true);
         }
 
@@ -283,11 +282,11 @@ public class ProfileScene : MonoBehaviour
 
         string infoBuyString = string.Empty;
 
-        if (Singleton.totalScoreFloat >= tempCoin && limintInt < 10)
+        if (Singleton.totalScoreFloat >= priceUlong && limitInt < 10)
         {
             commonWindow.btnYes.GetComponent<Button>().interactable = true;
         }
-        else if (limintInt >= 10)
+        else if (limitInt >= 10)
         {
             Debug.Log("max2");
         }
@@ -301,12 +300,12 @@ public class ProfileScene : MonoBehaviour
         commonWindow.titleText.text = titleStr;
         commonWindow.nameText.text = nameStr;
         commonWindow.infoBuyText.text = infoBuyString;
-        commonWindow.levelText.text = limintInt.ToString();
+        commonWindow.levelText.text = limitInt.ToString();
 
-        if (tempCoin == 0)
+        if (priceUlong == 0)
             commonWindow.sub1Text.text = "-";
         else
-            commonWindow.sub1Text.text = string.Format("{0:#,0}", tempCoin);
+            commonWindow.sub1Text.text = string.Format("{0:#,0}", priceUlong);
 
         commonWindow.icon1Image.sprite = commonWindow.iconSprite[0];
 
@@ -366,27 +365,27 @@ public class ProfileScene : MonoBehaviour
         Debug.Log(eventText);
         if (modeNum==1)
         {
-            int tempInt = PlayerPrefs.GetInt(Singleton.cId + "_cure_have_int");
-            int limintInt = PlayerPrefs.GetInt(Singleton.cId + "_cure_limit_int");
+            int haveInt = PlayerPrefs.GetInt(Singleton.cId + "_cure_have_int");
+            int limitInt = PlayerPrefs.GetInt(Singleton.cId + "_cure_limit_int");
 
             // curePrice[held] is read before the held-below-limit check. The limit never goes past
             // 10, so held stays within the table when it is below the limit.
-            if (Singleton.totalScoreFloat >= curePrice[tempInt] && tempInt < limintInt)
+            if (Singleton.totalScoreFloat >= curePrice[haveInt] && haveInt < limitInt)
             {
-                Singleton.totalScoreFloat -= curePrice[tempInt];
-                PlayerPrefs.SetInt(Singleton.cId + "_cure_have_int", tempInt + 1);
+                Singleton.totalScoreFloat -= curePrice[haveInt];
+                PlayerPrefs.SetInt(Singleton.cId + "_cure_have_int", haveInt + 1);
                 PlayerPrefs.Save();
                 changeCureFunction();
                 // Once held reaches the limit nothing more can be bought, so the popup closes.
                 // Otherwise it refreshes with the next price.
-                if (tempInt + 1 >= limintInt)
+                if (haveInt + 1 >= limitInt)
                     commonWindow.gameObject.SetActive(false);
                 else
                     resetAddTextFunction();
                 commonWindow.particleBuy.Play();
                 AudioManager.Instance.PlaySE("se_index_levelup");
             }
-            else if (tempInt >= limintInt)
+            else if (haveInt >= limitInt)
             {
                 Debug.Log("max");
             }
@@ -397,21 +396,21 @@ public class ProfileScene : MonoBehaviour
         }
         else if (modeNum == 2)
         {
-            int limintInt = PlayerPrefs.GetInt(Singleton.cId + "_cure_limit_int");
+            int limitInt = PlayerPrefs.GetInt(Singleton.cId + "_cure_limit_int");
 
             // cureHavePrice[limit] is read before the limit-below-10 check, so a stored limit of
             // 10 or more throws here rather than reaching the "max2" branch.
-            if (Singleton.totalScoreFloat >= cureHavePrice[limintInt] && limintInt < 10)
+            if (Singleton.totalScoreFloat >= cureHavePrice[limitInt] && limitInt < 10)
             {
-                Singleton.totalScoreFloat -= cureHavePrice[limintInt];
-                PlayerPrefs.SetInt(Singleton.cId + "_cure_limit_int", limintInt + 1);
+                Singleton.totalScoreFloat -= cureHavePrice[limitInt];
+                PlayerPrefs.SetInt(Singleton.cId + "_cure_limit_int", limitInt + 1);
                 PlayerPrefs.Save();
                 changeCureFunction();
                 Debug.Log("have2");
                 commonWindow.gameObject.SetActive(false);
                 AudioManager.Instance.PlaySE("se_index_levelup");
             }
-            else if (limintInt >= 10)
+            else if (limitInt >= 10)
             {
                 Debug.Log("max2");
             }
