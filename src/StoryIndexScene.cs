@@ -94,14 +94,14 @@ public class StoryIndexScene : MonoBehaviour {
 		}
 
 		// Integer truncation, e.g. 40 of 51 gives 78.43, shown as 78.
-		int loveParcent = (int)((float)loveInt / (float)loveMaxInt * 100); //※0-100
+		int lovePercent = (int)((float)loveInt / (float)loveMaxInt * 100); //※0-100
 
-		if(loveParcent > 100)
+		if(lovePercent > 100)
 		{
-			loveParcent = 100;
+			lovePercent = 100;
 		}
 
-		loveText.text = loveParcent + "%";
+		loveText.text = lovePercent + "%";
 
 		startButton.transform.gameObject.SetActive(true);
 		edButton.transform.gameObject.SetActive(false);
@@ -123,7 +123,7 @@ public class StoryIndexScene : MonoBehaviour {
 		{
 			// 75% affection picks the second ending; the choice is stored in Singleton.storyEdInt
 			// for the story scene.
-			if(loveParcent >= 75)
+			if(lovePercent >= 75)
 			{
 				Singleton.storyEdInt = 1;
 				titleText.text = SmartLocalization.LanguageManager.Instance.GetTextValue("story_index_ed2");
@@ -144,7 +144,7 @@ public class StoryIndexScene : MonoBehaviour {
 
 				// The review prompt is marked as shown as soon as it opens, so it appears once per
 				// character whatever the answer.
-				if(loveParcent >= 75 && PlayerPrefs.GetInt(Singleton.cId + "_clearReview") == 0) //レビュー促進
+				if(lovePercent >= 75 && PlayerPrefs.GetInt(Singleton.cId + "_clearReview") == 0) //レビュー促進
 				{
 					DialogManager.Instance.SetLabel(SmartLocalization.LanguageManager.Instance.GetTextValue("dialog_btn_yes"),  SmartLocalization.LanguageManager.Instance.GetTextValue("dialog_btn_no"), "OK");
 

@@ -9,7 +9,7 @@ using SmartLocalization;
 
 public class StoryScene : MonoBehaviour
 {
-    #region "Inspector
+    #region "Inspector"
     public CommonUIObject commonUIObject;
 
     public GameObject[] contentsPanel;
@@ -118,20 +118,20 @@ public class StoryScene : MonoBehaviour
                 // Restores the 13 fields saved at the end of nextScriptFunction, in the same
                 // order. The flags on these fields only fill gaps in the first row shown after
                 // resuming.
-                string[] sp = PlayerPrefs.GetString(Singleton.cId + "_resumeStory").Split(","[0]);
-                Singleton.storyCharacterInt = int.Parse(sp[0]);
-                Singleton.storyIdInt = int.Parse(sp[1]);
-                nowScriptIdInt = int.Parse(sp[2]);
-                nowSelectLoveInt = int.Parse(sp[3]);
-                nowScriptFormat = int.Parse(sp[4]);
-                nowCharacter1String = sp[5];
-                nowCharacter2String = sp[6];
-                nowBackgroundString = sp[7];
-                nowZoom_1Float = float.Parse(sp[8]);
-                nowZoom_2Float = float.Parse(sp[9]);
-                nowExtraString = sp[10];
-                nowBgmString = sp[11];
-                nowStillString = sp[12];
+                string[] resumeArray = PlayerPrefs.GetString(Singleton.cId + "_resumeStory").Split(","[0]);
+                Singleton.storyCharacterInt = int.Parse(resumeArray[0]);
+                Singleton.storyIdInt = int.Parse(resumeArray[1]);
+                nowScriptIdInt = int.Parse(resumeArray[2]);
+                nowSelectLoveInt = int.Parse(resumeArray[3]);
+                nowScriptFormat = int.Parse(resumeArray[4]);
+                nowCharacter1String = resumeArray[5];
+                nowCharacter2String = resumeArray[6];
+                nowBackgroundString = resumeArray[7];
+                nowZoom_1Float = float.Parse(resumeArray[8]);
+                nowZoom_2Float = float.Parse(resumeArray[9]);
+                nowExtraString = resumeArray[10];
+                nowBgmString = resumeArray[11];
+                nowStillString = resumeArray[12];
 
                 resumeBool = true;
             }
@@ -152,7 +152,7 @@ public class StoryScene : MonoBehaviour
             btnExitObject.SetActive(true);
         }
 
-		if ((bool)GoogleAnalytics.instance)
+		if (GoogleAnalytics.instance)
 		{
 			GoogleAnalytics.instance.LogScreen(storyStr);
 		}
@@ -219,13 +219,13 @@ public class StoryScene : MonoBehaviour
                         //キャラクター顔開放
                         if (PlayerPrefs.GetInt(Singleton.cId + "_story_id") == 18)
                         {
-                            int num = PlayerPrefs.GetInt(Singleton.cId + "_story_clear");
+                            int clearInt = PlayerPrefs.GetInt(Singleton.cId + "_story_clear");
 
-                            PlayerPrefs.SetInt(Singleton.cId + "_story_clear", num + 1);
+                            PlayerPrefs.SetInt(Singleton.cId + "_story_clear", clearInt + 1);
 
                             // The face flag is set only on the first clear of story 18, when the
                             // count read before the increment is 0.
-                            if (num == 0)
+                            if (clearInt == 0)
                             {
                                 PlayerPrefs.SetInt(Singleton.cId + "_character_face_int", 1);
                             }
@@ -513,29 +513,29 @@ public class StoryScene : MonoBehaviour
             // Only the part before "_" names the animation file; the part after it is the frame
             // label. For example, "1a_3" loads LWFData/story/1a/1a and stops on "3". The object is
             // rebuilt only when that file part changes; otherwise only the frame is switched.
-            string[] sp1_1Array = nowCharacter1String.Split("_"[0]);
-            string[] sp1_2Array = character1Str.Split("_"[0]);
-            Debug.Log(sp1_1Array[0] + "aaa" + sp1_2Array[0]);
+            string[] nowCharacter1Array = nowCharacter1String.Split("_"[0]);
+            string[] character1Array = character1Str.Split("_"[0]);
+            Debug.Log(nowCharacter1Array[0] + "aaa" + character1Array[0]);
             // When the saved name is empty or "dummy", its file part never equals a real one, so a
             // new object is always built.
-            if (sp1_1Array[0] != sp1_2Array[0])
+            if (nowCharacter1Array[0] != character1Array[0])
             {
                 Destroy(character1Object);
 
                 nowCharacter1String = character1Str;
 
                 character1Object = (GameObject)(Instantiate(Resources.Load("Prefabs/lwfObject")));
-                character1Object.GetComponent<LWFPlayer>().Load("LWFData/story/" + sp1_2Array[0] + "/" + sp1_2Array[0]);
+                character1Object.GetComponent<LWFPlayer>().Load("LWFData/story/" + character1Array[0] + "/" + character1Array[0]);
                 character1Object.transform.parent = characterPanel[0].transform;
                 character1Object.transform.localScale = new Vector3(0.25f, 0.25f, 0.25f);
                 character1Object.transform.localPosition = new Vector3(-200, 180, 1);
 
-                character1Object.GetComponent<LWFPlayer>().GotoAndStopMovie("_root", sp1_2Array[1], false);
+                character1Object.GetComponent<LWFPlayer>().GotoAndStopMovie("_root", character1Array[1], false);
                 
                 // In story 18 from row 20 on, character file "1a" also shows frame 2 of its "hair"
                 // and "face" clips. This check runs only when the object is first built, not on a
                 // frame change.
-                if (Singleton.storyIdInt == 18 && nowScriptIdInt >= 20 && sp1_2Array[0] == "1a")
+                if (Singleton.storyIdInt == 18 && nowScriptIdInt >= 20 && character1Array[0] == "1a")
                 {
                     character1Object.GetComponent<LWFPlayer>().GotoAndStopMovie("hair", 2, false);
                     character1Object.GetComponent<LWFPlayer>().GotoAndStopMovie("face", 2, false);
@@ -543,7 +543,7 @@ public class StoryScene : MonoBehaviour
             }
             else
             {
-                character1Object.GetComponent<LWFPlayer>().GotoAndStopMovie("_root", sp1_2Array[1], false);
+                character1Object.GetComponent<LWFPlayer>().GotoAndStopMovie("_root", character1Array[1], false);
             }
         }
 
@@ -564,24 +564,24 @@ public class StoryScene : MonoBehaviour
         }
         else if (character2Str != string.Empty)
         {
-            string[] sp2_1Array = nowCharacter2String.Split("_"[0]);
-            string[] sp2_2Array = character2Str.Split("_"[0]);
+            string[] nowCharacter2Array = nowCharacter2String.Split("_"[0]);
+            string[] character2Array = character2Str.Split("_"[0]);
 
-            if (sp2_1Array[0] != sp2_2Array[0])
+            if (nowCharacter2Array[0] != character2Array[0])
             {
                 Destroy(character2Object);
 
                 nowCharacter2String = character2Str;
 
                 character2Object = (GameObject)(Instantiate(Resources.Load("Prefabs/lwfObject")));
-                character2Object.GetComponent<LWFPlayer>().Load("LWFData/story/" + sp2_2Array[0] + "/" + sp2_2Array[0]);
+                character2Object.GetComponent<LWFPlayer>().Load("LWFData/story/" + character2Array[0] + "/" + character2Array[0]);
                 character2Object.transform.parent = characterPanel[1].transform;
                 character2Object.transform.localScale = new Vector3(0.25f, 0.25f, 0.25f);
                 character2Object.transform.localPosition = new Vector3(-200, 180, 1);
 
-                character2Object.GetComponent<LWFPlayer>().GotoAndStopMovie("_root", sp2_2Array[1], false);
+                character2Object.GetComponent<LWFPlayer>().GotoAndStopMovie("_root", character2Array[1], false);
 
-                if (Singleton.storyIdInt == 18 && nowScriptIdInt >= 20 && sp2_2Array[0] == "1a")
+                if (Singleton.storyIdInt == 18 && nowScriptIdInt >= 20 && character2Array[0] == "1a")
                 {
                     character2Object.GetComponent<LWFPlayer>().GotoAndStopMovie("hair", 2, false);
                     character2Object.GetComponent<LWFPlayer>().GotoAndStopMovie("face", 2, false);
@@ -589,7 +589,7 @@ public class StoryScene : MonoBehaviour
             }
             else
             {
-                character2Object.GetComponent<LWFPlayer>().GotoAndStopMovie("_root", sp2_2Array[1], false);
+                character2Object.GetComponent<LWFPlayer>().GotoAndStopMovie("_root", character2Array[1], false);
             }
         }
         // "dummy" keeps a slot empty but still counts as taken, so the other character moves to
