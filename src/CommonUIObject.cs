@@ -562,21 +562,20 @@ public class CommonUIObject : MonoBehaviour {
 	/// </summary>
 	public void tiredDeleteArchiveFunction(int randomTiredInt , ulong deleteScoreFloat , int dt , int autoCure = 0){
 
-		System.DateTime dateTimeChangeString;
+		System.DateTime archiveDateTime;
 		// A dt of 0 stamps the current time; otherwise the stored pause time plus dt seconds, and
 		// DateTime.Parse throws if that stored text is not a date.
 		if( dt == 0 ){
-			dateTimeChangeString = System.DateTime.Now;
+			archiveDateTime = System.DateTime.Now;
 		}else{
-			dateTimeChangeString = System.DateTime.Parse((PlayerPrefs.GetString(Singleton.cId + "_pauseTimeString"))).AddSeconds(dt);
+			archiveDateTime = System.DateTime.Parse((PlayerPrefs.GetString(Singleton.cId + "_pauseTimeString"))).AddSeconds(dt);
 		}
 
 		// Record format is autoCure-index-amount-MM/dd HH:mm.
-		string deleteString = autoCure + "-" + randomTiredInt + "-" + deleteScoreFloat + "-" + dateTimeChangeString.Month.ToString().PadLeft(2, '0') + "/" + dateTimeChangeString.Day.ToString().PadLeft(2, '0') + " " + dateTimeChangeString.Hour.ToString().PadLeft(2, '0') + ":" + dateTimeChangeString.Minute.ToString().PadLeft(2, '0');
+		string deleteString = autoCure + "-" + randomTiredInt + "-" + deleteScoreFloat + "-" + archiveDateTime.Month.ToString().PadLeft(2, '0') + "/" + archiveDateTime.Day.ToString().PadLeft(2, '0') + " " + archiveDateTime.Hour.ToString().PadLeft(2, '0') + ":" + archiveDateTime.Minute.ToString().PadLeft(2, '0');
 
 		//保存されているデータを取得しておく
-		string[] deleteArray = new string[4];
-		deleteArray = PlayerPrefs.GetString(Singleton.cId + "_delete_archive").Split(","[0]);
+		string[] deleteArray = PlayerPrefs.GetString(Singleton.cId + "_delete_archive").Split(","[0]);
 
 		// The newest record goes first and at most three old ones follow, so four are kept. With
 		// no stored archive Split gives one empty element, leaving a trailing comma.

@@ -169,32 +169,29 @@ public class Option2Scene : MonoBehaviour
 	}
 		
 	private void refleshTextFunction(){
-		int num = int.Parse (selectingButtonObject.name);
+		int nowButtonNum = int.Parse (selectingButtonObject.name);
 
 		string title = LanguageManager.Instance.GetTextValue ("popup_title_costume");
-		string ratioText = "";
 		string infoBuyText = "";
 		string itemName;
 		int cost_tap;
 		double cost_score;
 
 		if (Singleton.getLanguageFunction () == "ja") {
-			itemName = costumeList [num].name_ja;
+			itemName = costumeList [nowButtonNum].name_ja;
 			selectingButtonObject.transform.FindChild ("titleText").gameObject.GetComponent<Text> ().text = itemName;
-			ratioText = itemName;
 		} else {
-			itemName = costumeList [num].name_en;
+			itemName = costumeList [nowButtonNum].name_en;
 			selectingButtonObject.transform.FindChild ("titleText").gameObject.GetComponent<Text> ().text = itemName;
-			ratioText = itemName;
 		}
 
-		cost_tap = costumeList [num].tap;
-		cost_score = costumeList [num].heart;
+		cost_tap = costumeList [nowButtonNum].tap;
+		cost_score = costumeList [nowButtonNum].heart;
 
 		// The purchase needs both thresholds met; only hearts are charged on success.
 		if (cost_tap <= Singleton.totalTapFloat && cost_score <= Singleton.totalScoreFloat) {
 			commonWindow.btnYes.GetComponent<Button> ().interactable = true;
-			infoBuyText = string.Format (LanguageManager.Instance.GetTextValue ("option2_costume_info"), Singleton.toKansuji((ulong)costumeList [num].tap_add));
+			infoBuyText = string.Format (LanguageManager.Instance.GetTextValue ("option2_costume_info"), Singleton.toKansuji((ulong)costumeList [nowButtonNum].tap_add));
 			commonWindow.infoBuyText.color = new Color (77.0f / 255.0f, 77.0f / 255.0f, 77.0f / 255.0f, 255.0f / 255.0f);
 		} else {
 			commonWindow.infoBuyText.color = new Color (255.0f / 255.0f, 0.0f / 255.0f, 0.0f / 255.0f, 255.0f / 255.0f);
@@ -212,7 +209,7 @@ public class Option2Scene : MonoBehaviour
 			}
 		}
 		commonWindow.titleText.text = title;
-		commonWindow.nameText.text = ratioText;
+		commonWindow.nameText.text = itemName;
 		commonWindow.infoBuyText.text = infoBuyText;
 		commonWindow.sub1Text.text = string.Format("{0:#,0}", cost_tap);
 		commonWindow.icon1Image.sprite = commonWindow.iconSprite[3];

@@ -119,8 +119,8 @@ public class SettingScene : MonoBehaviour
         {
             // Indexed by cId - 1, so cId must be 1 to 5. OS and device values are URL-escaped
             // before going into the query.
-            string[] tempStr = { "PQ", "AI", "YAMABUKI", "FUJI", "TSUBAKI" };
-            string support = string.Format("http://faq.bridaro.jp/app/pq/?{0}%20Support:&%20%3Cbr%3E%3Cbr%3EOS:%20{1}%3Cbr%3EDevice:%20{2}", tempStr[Singleton.cId-1], WWW.EscapeURL(SystemInfo.operatingSystem), WWW.EscapeURL(SystemInfo.deviceModel));
+            string[] appNameArray = { "PQ", "AI", "YAMABUKI", "FUJI", "TSUBAKI" };
+            string support = string.Format("http://faq.bridaro.jp/app/pq/?{0}%20Support:&%20%3Cbr%3E%3Cbr%3EOS:%20{1}%3Cbr%3EDevice:%20{2}", appNameArray[Singleton.cId-1], WWW.EscapeURL(SystemInfo.operatingSystem), WWW.EscapeURL(SystemInfo.deviceModel));
             Application.OpenURL(support);
         }
         else if (int.Parse(btn.name) == 5)
